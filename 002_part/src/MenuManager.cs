@@ -261,7 +261,7 @@ public class MenuManager : MonoBehaviour
 
 			// The run clock only advances after the countdown hides the load screen and shows the
 			// game HUD, and it stops while paused because the HUD is hidden then.
-			if(!_LoadScreen.activeSelf && _GameScreen2.activeSelf)
+			else if(!_LoadScreen.activeSelf && _GameScreen2.activeSelf)
 			{
 				_LevelTimer += Time.deltaTime;
 
@@ -446,12 +446,12 @@ public class MenuManager : MonoBehaviour
 	public void RestartButtonEnd()
 	{
 		// A hold of one second or longer restarts from the course start; a shorter press reloads
-		// the level, which keeps any saved checkpoint.
+		// the level, which keeps any saved checkpoint. A hold that Update already ended does nothing more.
 		if(_RestartTimer >= 1.0f)
 		{
 			RestartCourse();
 		}
-		else
+		else if(_RestartTimer >= 0)
 		{
 			Restart();
 		}
@@ -476,6 +476,7 @@ public class MenuManager : MonoBehaviour
 
 	public void SkipLevel()
 	{
+		LoadNextLevel(false);
 	}
 
 	public void LoadLevel(int levelNumber)
