@@ -38,16 +38,19 @@ public static class Game
 		{
 			if(field.IsStatic || field.GetValue(menu) != null)
 				continue;
+			object value = null;
 			if(field.FieldType == typeof(GameObject))
-				field.SetValue(menu, new GameObject(field.Name));
+				value = new GameObject(field.Name);
 			else if(typeof(Component).IsAssignableFrom(field.FieldType))
-				field.SetValue(menu, new GameObject(field.Name).AddComponent(field.FieldType));
+				value = new GameObject(field.Name).AddComponent(field.FieldType);
 			else if(typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
-				field.SetValue(menu, System.Activator.CreateInstance(field.FieldType));
-			if(field.GetValue(menu) is UnityEngine.Object)
-				((UnityEngine.Object)field.GetValue(menu)).name = field.Name;
-			if(field.GetValue(menu) is GameObject)
-				((GameObject)field.GetValue(menu)).SetActive(System.Array.IndexOf(shown, field.Name) >= 0);
+				value = System.Activator.CreateInstance(field.FieldType);
+			if(value is UnityEngine.Object)
+				((UnityEngine.Object)value).name = field.Name;
+			if(value is GameObject)
+				((GameObject)value).SetActive(System.Array.IndexOf(shown, field.Name) >= 0);
+			if(value != null)
+				field.SetValue(menu, value);
 		}
 		menu._LevelButtonsContainer.transform.SetParent(menu._LevelSelect1.transform, false);
 		menu._LevelButtonsContainer2.transform.SetParent(menu._LevelSelect2.transform, false);
