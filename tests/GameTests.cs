@@ -107,6 +107,10 @@ public class GameTests
 			Assert.True(menu._ModeSelect.activeSelf);
 			Assert.False(page.activeSelf);
 		}
+		LevelButtonScript locked = menu._LevelButtonsContainer3.transform.Cast<Transform>().ElementAt(1).GetComponent<LevelButtonScript>();
+		PlayerPrefs.SetInt("levelMax2", 22);
+		locked.SetLevelNumber(22);
+		Assert.Equal("unlocked", locked.GetComponent<Image>().sprite.name);
 		Run("backmode");
 		Assert.True(menu._CarSelect.activeSelf);
 		Run("backcar");

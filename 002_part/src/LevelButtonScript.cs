@@ -14,8 +14,9 @@ public class LevelButtonScript : MonoBehaviour
     {
         _Text = GetComponentInChildren<Text>();
         // GetComponentInParent checks this object first, so the unlocked sprite becomes whatever
-        // this button's own Image shows now, replacing the Inspector value.
-        unlockimg = GetComponentInParent<Image>().sprite;
+        // this button's own Image shows now, replacing the Inspector value, unless it shows the lock.
+        if (GetComponentInParent<Image>().sprite != lockimg)
+            unlockimg = GetComponentInParent<Image>().sprite;
         LevelName = levelNumber;
         // Reset so a reused button doesn't stay unlocked from an earlier call.
         LevelLocked = true;

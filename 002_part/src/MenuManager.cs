@@ -721,9 +721,9 @@ public class MenuManager : MonoBehaviour
 		float t = 3.0f;
 		while(t > 0)
 		{
-			// A tap or any key stops the auto-restart and shows the crash sub-screen instead,
+			// A tap or a new key press stops the auto-restart and shows the crash sub-screen instead,
 			// leaving the player to pick an action.
-			if(_SkipLevel.activeSelf || Input.anyKey)
+			if(_SkipLevel.activeSelf || Input.anyKeyDown)
 			{
 				t = 0.0f;
 				_CrashedSubScreen.SetActive(true);

@@ -56,9 +56,9 @@ namespace UnityEngine
 			return down.Contains(KeyCode.Mouse0 + button);
 		}
 
-		public static bool anyKey
+		public static bool anyKeyDown
 		{
-			get { return held.Count > 0; }
+			get { return down.Count > 0; }
 		}
 	}
 
