@@ -23,8 +23,7 @@ public class BodyTrigger : MonoBehaviour {
 			finish = true;
 			MenuManager.trialbool = true;
 			Motorcycle_Controller.Instance.isControllable = false;
-			Motorcycle_Controller _Object = transform.root.GetComponentInChildren <Motorcycle_Controller>();
-				_Object.rearWheel.GetComponent<Rigidbody>().freezeRotation = true;
+			transform.root.GetComponentInChildren <Motorcycle_Controller>().rearWheel.GetComponent<Rigidbody>().freezeRotation = true;
 			MenuManager.Instance.Finished();
 		}
 		else if (collider.gameObject.tag == "Untagged" || collider.gameObject.tag == "Ground") {
