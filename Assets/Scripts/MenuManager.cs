@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-#pragma warning disable 0219
 /// <summary>
 /// Singleton driver for the whole menu and level flow: panel switching, level loading with
 /// countdown, crash and finish handling, score, unlocks and the keyboard controls.
@@ -120,7 +119,7 @@ public class MenuManager : MonoBehaviour
 	public GameObject playercamera;
 	public GameObject cashfailpanel;
 	public static float score;
-	public static float s;
+	public static float coins;
 	public Text highscoretext;
 	public Text highscoretextcar;
 	public Text highscoretextgameplay;
@@ -134,7 +133,7 @@ public class MenuManager : MonoBehaviour
 	public static bool lvlp2;
 	public static bool lvlp3;
 	private int  failcount;
-	int dispayscore;
+	int displayscore;
 #region Advertisement Fields
 
 	[Tooltip("This needs to be set to run AdMob ads on Android")]
@@ -158,10 +157,10 @@ public class MenuManager : MonoBehaviour
 	private void Start ()
 	{
 		// The "highscore" pref doubles as spendable currency: Finished adds to it and the
-		// carunlock methods subtract from it, so s must be reloaded from the pref after each
+		// carunlock methods subtract from it, so coins must be reloaded from the pref after each
 		// write.
-		s = PlayerPrefs.GetFloat("highscore");
-		highscoretextcar.text = "" + PlayerPrefs.GetFloat("highscore", s);
+		coins = PlayerPrefs.GetFloat("highscore");
+		highscoretextcar.text = "" + PlayerPrefs.GetFloat("highscore", coins);
 		// Each mode keeps its own unlock cursor in a separate key, seeded to that mode's first
 		// level number: 1, 11 and 21, matching the ranges the three populate coroutines create.
 		if(!PlayerPrefs.HasKey("levelMax"))
@@ -197,12 +196,12 @@ public class MenuManager : MonoBehaviour
 		// Mode 1 always shows levels 1 to 10, independent of _NumberLevels.
 		for(int i = 0; i < 10; i++)
 		{
-			GameObject levelButton = Instantiate(_LevelButtonPrefab) as GameObject;
+			GameObject levelButton = Instantiate(_LevelButtonPrefab);
 			levelButton.transform.SetParent(_LevelButtonsContainer.transform, false);
 			levelButton.GetComponent<LevelButtonScript>().SetLevelNumber(i+1);
 		}
 	}
-	//Following two methods colled to populate buttons for different levels
+	//Following two methods called to populate buttons for different levels
 	private IEnumerator PopulateLevelButtons2()
 	{
 		foreach(Transform child in _LevelButtonsContainer2.transform)
@@ -215,7 +214,7 @@ public class MenuManager : MonoBehaviour
 		// Mode 2 always shows levels 11 to 20.
 		for(int i = 10; i < 20; i++)
 		{
-			GameObject levelButton = Instantiate(_LevelButtonPrefab) as GameObject;
+			GameObject levelButton = Instantiate(_LevelButtonPrefab);
 			levelButton.transform.SetParent(_LevelButtonsContainer2.transform, false);
 			levelButton.GetComponent<LevelButtonScript>().SetLevelNumber(i+1);
 		}
@@ -233,7 +232,7 @@ public class MenuManager : MonoBehaviour
 		// buttons, so the inspector value must exceed 20 for this page to have any.
 		for(int i = 20; i < _NumberLevels; i++)
 		{
-			GameObject levelButton = Instantiate(_LevelButtonPrefab) as GameObject;
+			GameObject levelButton = Instantiate(_LevelButtonPrefab);
 			levelButton.transform.SetParent(_LevelButtonsContainer3.transform, false);
 			levelButton.GetComponent<LevelButtonScript>().SetLevelNumber(i+1);
 		}
@@ -270,7 +269,7 @@ public class MenuManager : MonoBehaviour
 					System.TimeSpan time = System.TimeSpan.FromSeconds(_LevelTimer);
 					// Shows minutes, seconds and hundredths; for example 75.43 s gives "01:15:43".
 					// Hours are dropped, so runs over an hour wrap back to 00.
-					_TimeLabel.text = "" + string.Format("{0:D2}:{1:D2}:{2:D2}", 
+					_TimeLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", 
 		                time.Minutes,  
 		                time.Seconds,  
 		                time.Milliseconds/10);  
@@ -356,13 +355,13 @@ public class MenuManager : MonoBehaviour
 		{
 			if(SendCollisionToParent.count == 1)
 			{
-				dispayscore = dispayscore + 350;
-				highscoretextgameplay.text = "" + dispayscore;
+				displayscore = displayscore + 350;
+				highscoretextgameplay.text = "" + displayscore;
 			}
 			else if(SendCollisionToParent.count == 2)
 			{
-				dispayscore = dispayscore + 350;
-				highscoretextgameplay.text = "" + dispayscore;
+				displayscore = displayscore + 350;
+				highscoretextgameplay.text = "" + displayscore;
 			}
 			SendCollisionToParent.countbool = false;
 		}
@@ -393,15 +392,12 @@ public class MenuManager : MonoBehaviour
 
 	public void LoadLevelSelect()
 	{
-		// Line 375 repeats the forest call from line 372; the resulting state is the same either
-		// way.
 		StartCoroutine(LoadLevelSelectCoroutine());
 		minimap.SetActive (false);
 		bg.SetActive (true);
 		forest.SetActive (false);
 		desert.SetActive (false);
 		city.SetActive (false);
-		forest.SetActive (false);
 		sun.SetActive (true);
 
 	}
@@ -563,11 +559,11 @@ public class MenuManager : MonoBehaviour
 		// resumes from the saved time.
 		if(PlayerPrefs.HasKey("CheckPoint" + _LevelNumber))
 		{
-			GameObject partition = GameObject.Find(PlayerPrefs.GetString("CheckPoint" + _LevelNumber));
-			partition.GetComponent<Collider>().enabled = false;
+			GameObject checkpoint = GameObject.Find(PlayerPrefs.GetString("CheckPoint" + _LevelNumber));
+			checkpoint.GetComponent<Collider>().enabled = false;
 
-			player = Instantiate(_MotorCyclePrefab, partition.transform.position + new Vector3(0, 2.0f, 0), Quaternion.identity );
-			_LevelTimer = PlayerPrefs.GetFloat("CheckPointTime" + Instance._LevelNumber);
+			player = Instantiate(_MotorCyclePrefab, checkpoint.transform.position + new Vector3(0, 2.0f, 0), Quaternion.identity );
+			_LevelTimer = PlayerPrefs.GetFloat("CheckPointTime" + _LevelNumber);
 
 			PlayerPrefs.SetString("CurrentCheckpoint", PlayerPrefs.GetString("CheckPoint" + _LevelNumber));
 			PlayerPrefs.Save();
@@ -598,7 +594,7 @@ public class MenuManager : MonoBehaviour
 		_LevelLabel.text = "Level " + _LevelNumber;
 		System.TimeSpan time = System.TimeSpan.FromSeconds(_LevelTimer);
 		
-		_TimeLabel.text = "" + string.Format("{0:D2}:{1:D2}:{2:D2}", 
+		_TimeLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", 
 		                                     time.Minutes,  
 		                                     time.Seconds,  
 		                                     time.Milliseconds/10);  
@@ -606,9 +602,9 @@ public class MenuManager : MonoBehaviour
 		_Crashed = false;
 		_Overlay.CrossFadeAlpha(0.01f, 3.0f, false);
 
-		CanvasGroup cG = _GameScreen1.GetComponent<CanvasGroup>(); 
+		CanvasGroup canvasGroup = _GameScreen1.GetComponent<CanvasGroup>(); 
 		// The game HUD starts fully opaque and is faded down later, at the end of this coroutine.
-		cG.alpha = 1;
+		canvasGroup.alpha = 1;
 
 		StartCoroutine(FadeMusic(false));
 
@@ -645,7 +641,7 @@ public class MenuManager : MonoBehaviour
 		float alpha = 5;
 		while(alpha>4)
 		{
-			cG.alpha = alpha;
+			canvasGroup.alpha = alpha;
 			alpha -= Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
@@ -665,7 +661,7 @@ public class MenuManager : MonoBehaviour
 			_Crashed = true;
 			trialbool = true;
 			SendCollisionToParent.count = 0;
-			dispayscore = 0;
+			displayscore = 0;
 			// It is started by name so that StopCoroutine("CrashedCoroutine") in
 			// LoadLevelCoroutine can cancel it.
 			StartCoroutine("CrashedCoroutine");
@@ -753,7 +749,7 @@ public class MenuManager : MonoBehaviour
 	/// <summary>Finish the current course and load menu.</summary>
 	public void Finished()
 	{
-		dispayscore = 0;
+		displayscore = 0;
 		// Bonus points depend on SendCollisionToParent.count: 350 for one and 700 for two, with
 		// nothing for any other value. The bonus is added to the stored total.
 		if(SendCollisionToParent.count == 1)
@@ -769,12 +765,11 @@ public class MenuManager : MonoBehaviour
 			score = 0;
 		}
 			
-		float get = PlayerPrefs.GetFloat("highscore");
-		s = score + get;
-		PlayerPrefs.SetFloat("highscore", s);
+		coins = score + PlayerPrefs.GetFloat("highscore");
+		PlayerPrefs.SetFloat("highscore", coins);
 		SendCollisionToParent.count = 0;
 		highscoretextcar.text = "" + PlayerPrefs.GetFloat("highscore");
-		s = PlayerPrefs.GetFloat("highscore");
+		coins = PlayerPrefs.GetFloat("highscore");
 
 		//Track individual level progress
 		if(lvlp1 == true)
@@ -814,7 +809,7 @@ public class MenuManager : MonoBehaviour
 		_GameScreen2.SetActive(false);
 		_WinScreen.SetActive(true);
 		highscoretext.text = "" + PlayerPrefs.GetFloat("highscore");
-		s = PlayerPrefs.GetFloat("highscore");
+		coins = PlayerPrefs.GetFloat("highscore");
 		minimap.SetActive(false);
 		DeleteCheckpoint();
 
@@ -1327,11 +1322,11 @@ public class MenuManager : MonoBehaviour
 	{
 		// Spends from the same total that levels award; the new balance is written to the pref
 		// right away.
-		if( s >= 5000)
+		if( coins >= 5000)
 		{
 			PlayerPrefs.SetInt("u1",1);
-			s = s-5000;
-			PlayerPrefs.SetFloat("highscore",s);
+			coins = coins-5000;
+			PlayerPrefs.SetFloat("highscore",coins);
 			highscoretextcar.text = "" + PlayerPrefs.GetFloat("highscore");
 			cl1.SetActive(false);
 			selectbtn.SetActive(true);
@@ -1343,11 +1338,11 @@ public class MenuManager : MonoBehaviour
 	}
 	public void carunlock2()
 	{
-		if( s >= 10000)
+		if( coins >= 10000)
 		{
 			PlayerPrefs.SetInt("u2",1);
-			s = s-10000;
-			PlayerPrefs.SetFloat("highscore",s);
+			coins = coins-10000;
+			PlayerPrefs.SetFloat("highscore",coins);
 			highscoretextcar.text = "" + PlayerPrefs.GetFloat("highscore");
 			cl2.SetActive(false);
 			selectbtn.SetActive(true);
@@ -1359,11 +1354,11 @@ public class MenuManager : MonoBehaviour
 	}
 	public void carunlock3()
 	{
-		if( s >= 15000)
+		if( coins >= 15000)
 		{
 			PlayerPrefs.SetInt("u3",1);
-			s = s-15000;
-			PlayerPrefs.SetFloat("highscore",s);
+			coins = coins-15000;
+			PlayerPrefs.SetFloat("highscore",coins);
 			highscoretextcar.text = "" + PlayerPrefs.GetFloat("highscore");
 			cl3.SetActive(false);
 			selectbtn.SetActive(true);
